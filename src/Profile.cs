@@ -117,7 +117,7 @@ namespace N0
         /// Each call moves exactly 5 from the player to the pot. TakeFromPot moves 5 back. Neither
         /// total is checked against zero.
         /// </summary>
-        public void AddToPot(T10 player)
+        public void ExecuteFunction(T10 player)
         {
             player.Money -= 5;
             PotMoney += 5;

@@ -66,6 +66,6 @@ namespace N0 {
 		}
 		List<T21> animations;
 		Timer timer;
-		T1 canvass = (T1)T37.M174(typeof(T1));
+		T1 canvass = (T1)ServiceLocator.GetService(typeof(T1));
 	}
 }

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 namespace N0 {
-	public sealed class T19 : T4, IDisposable {
+	public sealed class T19 : DrawableObject, IDisposable {
 		public T19() {
 			this.timer.Tick += new EventHandler(this.OnWarningTimerTick);
 			// Registered in the container so disposing components also disposes the timer.
@@ -16,18 +16,18 @@ namespace N0 {
 			this.timer.Stop();
 			this.Invalidate();
 		}
-		public void M117(string message) {
-			this.M118(message, false);
+		public void ShowMessage(string message) {
+			this.ShowMessage(message, false);
 		}
 		/// <summary>
 		/// The font choice persists until the next call here or to M119.
 		/// </summary>
-		public void M118(string message, bool useSmallFont) {
+		public void ShowMessage(string message, bool useSmallFont) {
 			this.useSmallFont = useSmallFont;
 			this.message = message;
 			this.Invalidate();
 		}
-		public void M119(string message) {
+		public void ShowWarning(string message) {
 			this.useSmallFont = true;
 			this.M120(2000, message);
 		}
@@ -44,14 +44,14 @@ namespace N0 {
 		public sealed override void Draw(PaintEventArgs e) {
 			if (!e.ClipRectangle.IntersectsWith(this.Bounds)) return;
 			// While the timer runs, the warning hides the regular message.
-			TextRenderer.DrawText(e.Graphics, this.timer.Enabled ? warningMessage : message, this.useSmallFont ? T35.TitleFont : T35.MessageFont, this.Bounds, T35.FontColor, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+			TextRenderer.DrawText(e.Graphics, this.timer.Enabled ? warningMessage : message, this.useSmallFont ? AppFonts.TitleFont : AppFonts.MessageFont, this.Bounds, AppFonts.FontColor, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
 		}
 		public void Dispose() {
 			this.timer.Stop();
 			this.components.Dispose();
 		}
 		bool useSmallFont;
-		T28 media = (T28)T37.M174(typeof(T28));
+		T28 media = (T28)ServiceLocator.GetService(typeof(T28));
 		IContainer components = new Container();
 		Timer timer = new Timer();
 		string message = "";

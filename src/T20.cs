@@ -126,7 +126,7 @@ namespace N0
         private void SapawReposition(T31 card, int index)
         {
             card.Location = CalculateCardLocation(index);
-            if (Owner.Hand.M138(card))
+            if (Owner.Hand.HasCard(card))
             {
                 hasBeenOwnSapaw = true;
             }

@@ -13,7 +13,7 @@ namespace N0
         public abstract void Update();
         public abstract bool IsAnimationComplete();
         protected T28 media
-            = (T28)T37.M174(typeof(T28));
+            = (T28)ServiceLocator.GetService(typeof(T28));
         public T21(T31 card)
         {
             Card = card;

@@ -9,7 +9,7 @@ namespace N0
     /// A player's table area, holding that player's card groups. The list is kept sorted by X, left
     /// to right.
     /// </summary>
-    public sealed class T27 : T4
+    public sealed class T27 : DrawableObject
     {
         public T10 Owner;
         private List<T6> collections = new List<T6>();
@@ -97,7 +97,7 @@ namespace N0
         {
             return collections.Contains(collection);
         }
-        public bool M138(T31 card)
+        public bool HasCard(T31 card)
         {
             if (!collections.Contains(card.Container))
             {
@@ -126,7 +126,7 @@ namespace N0
             point.Offset(collections[collections.Count - 1].Size.Width, 0);
             return point;
         }
-        public void M140()
+        public void Sort()
         {
             foreach (T6 current in collections)
             {
@@ -138,7 +138,7 @@ namespace N0
         /// so the rightmost overlapping group wins. With no overlap, a new group starts at the
         /// card's location.
         /// </summary>
-        public void M141(T31 card)
+        public void InsertCard(T31 card)
         {
             // append/add to existing contianer card stack
             card.Container.M12(card);
@@ -146,7 +146,7 @@ namespace N0
             for (int i = collections.Count - 1; i > -1; i--)
             {
                 T6 c = collections[i];
-                if (c.M10(card.Bounds))
+                if (c.IntersectsWith(card.Bounds))
                 {
                     M133(c, card);
                     return;
@@ -168,7 +168,7 @@ namespace N0
             {
                 T6 c = collections[i];
                 if (c != cards
-                    && c.M10(cards.Bounds))
+                    && c.IntersectsWith(cards.Bounds))
                 {
                     c.M11(cards);
                     M148();
@@ -182,7 +182,7 @@ namespace N0
         /// A copy is needed because M135 appends to the list. Re-adding in X order packs the groups
         /// left to right.
         /// </summary>
-        public void M143()
+        public void ArrangeCards()
         {
             List<T6> colls = new List<T6>();
             for (int i = 0; i < collections.Count; i++)
@@ -241,7 +241,7 @@ namespace N0
             foreach (T6 playCard in collections)
             {
                 if (playCard != collection
-                    && playCard.M9(collection.Location))
+                    && playCard.Contains(collection.Location))
                 {
                     return true;
                 }

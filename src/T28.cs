@@ -109,14 +109,14 @@ namespace N0
         {
             soundEngine.Play2D("Sort");
         }
-        public void M162()
+        public void StopShuffle()
         {
             soundEngine.StopAllSounds();
         }
         public void Dispose()
         {
             // Sounds are stopped before their sources are removed.
-            M162();
+            StopShuffle();
             soundEngine.RemoveAllSoundSources();
         }
     }

@@ -2,7 +2,7 @@ using System.Drawing;
 
 namespace N0
 {
-    public abstract class T5 : T4
+    public abstract class T5 : DrawableObject
     {
         protected Point dragPoint = Point.Empty;
 

@@ -219,7 +219,7 @@ namespace N0
             base.EndDrag();
         }
 
-        public void M20()
+        public void CancelDrag()
         {
             Location = BeforeDragLocation;
         }
@@ -232,7 +232,7 @@ namespace N0
             }
         }
 
-        public void M22()
+        public void FaceDown()
         {
             for (int i = 0; i < cards.Count; i++)
             {

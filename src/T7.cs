@@ -38,7 +38,7 @@ namespace N0
 
             Graphics graphics = e.Graphics;
 
-            TextRenderer.DrawText(graphics, Text, T35.NormalFont, rectangle, T35.FontColor);
+            TextRenderer.DrawText(graphics, Text, AppFonts.NormalFont, rectangle, AppFonts.FontColor);
 
             rectangle.Inflate(-2, -3);
             rectangle.Offset(1, 1);
@@ -48,7 +48,7 @@ namespace N0
 
             rectangle = Bounds;
             rectangle.Offset(0, -15);
-            TextRenderer.DrawText(graphics, Count + " card" + (Count > 1 ? "s" : string.Empty), T35.NormalFont, rectangle, T35.FontColor, TextFormatFlags.HorizontalCenter);
+            TextRenderer.DrawText(graphics, Count + " card" + (Count > 1 ? "s" : string.Empty), AppFonts.NormalFont, rectangle, AppFonts.FontColor, TextFormatFlags.HorizontalCenter);
 
             base.Draw(e);
         }
@@ -88,7 +88,7 @@ namespace N0
 
             // The target slot is computed now; flipping and handing the card over wait for
             // PerformAfter.
-            T39 animation = new T39(card, hand.MainCollection.CalculateCardLocation(cardNumber), cardNumber);
+            MoveAnimation animation = new MoveAnimation(card, hand.MainCollection.CalculateCardLocation(cardNumber), cardNumber);
             animation.Type = T29.EaseOutExpo;
             animation.PerformAfter = () =>
             {

@@ -24,7 +24,7 @@ namespace N0
         /// lay off one card, or discard. The flags set by earlier steps make later calls go on to
         /// the next step.
         /// </summary>
-        public void M80(T7 dumpDeck, T7 stackDeck, T10 otherPlayer1, T10 otherPlayer2)
+        public void PerformDecision(T7 dumpDeck, T7 stackDeck, T10 otherPlayer1, T10 otherPlayer2)
         {
             // Runs on every call, even when the turn is already done.
             this.ExposedMelds.M148();
@@ -46,7 +46,7 @@ namespace N0
             // T24.M129() holds.
             if (this.CanDraw && !firstPileCardNeeded && ((this.ExposedMelds.Count > 0 && otherPlayer1.ExposedMelds.Count == 0 && otherPlayer2.ExposedMelds.Count == 0) || this.ComputeHandValue() <= 20 || T24.M129()) && stackDeck.Count > 3 && this.Hand.TotalCards <= otherPlayer1.Hand.TotalCards && this.Hand.TotalCards <= otherPlayer2.Hand.TotalCards)
             {
-                this.M78();
+                this.Draw();
                 return;
             }
             if (firstPileCardNeeded && this.ChowFromDump(dumpDeck))
@@ -103,7 +103,7 @@ namespace N0
             }
             var card = stackDeck.TopCard;
             var target = this.Hand.MainCollection.CalculateCardLocation(this.Hand.MainCollection.Count);
-            var traversal = new T39(card, target);
+            var traversal = new MoveAnimation(card, target);
             traversal.PlaySound = true;
             traversal.PerformAfter = () => this.Hand.MainCollection.Add(card);
             this.animator.M108(traversal);
@@ -217,14 +217,14 @@ namespace N0
             }
             var card = markedCards[0];
             var target = meld.M23();
-            var traversal = new T39(card, target);
+            var traversal = new MoveAnimation(card, target);
             traversal.MoveRate = 15f;
             traversal.PlaySound = true;
             traversal.PerformAfter = delegate
             {
                 meld.Add(card);
                 markedCards.RemoveAt(0);
-                this.ExposedMelds.M143();
+                this.ExposedMelds.ArrangeCards();
                 this.AnimateMeldCards(meld, markedCards);
             };
 
@@ -237,7 +237,7 @@ namespace N0
             {
                 return false;
             }
-            var traversal = new T39(dumpDeck.TopCard, this.Hand.MainCollection.M23());
+            var traversal = new MoveAnimation(dumpDeck.TopCard, this.Hand.MainCollection.M23());
             traversal.PlaySound = true;
             // The card leaves the dump only when the animation ends. It is marked there so
             // RevealMarkedMeld exposes it together with the cards MarkChowCards marked.
@@ -285,16 +285,16 @@ namespace N0
                             list.RemoveAt(k);
                             k--;
                             card.IsFaceDown = false;
-                            var traversal = new T39(card, meld.CalculateCardLocation(insertIndex));
+                            var traversal = new MoveAnimation(card, meld.CalculateCardLocation(insertIndex));
                             traversal.PlaySound = true;
-                            T39 layOffTraversal = traversal;
+                            MoveAnimation layOffTraversal = traversal;
                             if (action == null)
                             {
                                 action = delegate
                                 {
                                     this.media.M158();
                                     meld.M122(card);
-                                    meld.Owner.ExposedMelds.M143();
+                                    meld.Owner.ExposedMelds.ArrangeCards();
                                 };
                             }
                             layOffTraversal.PerformAfter = action;
@@ -322,7 +322,7 @@ namespace N0
                 return true;
             }
             var target = dumpDeck.CalculateCardLocation(dumpDeck.Count);
-            var traversal = new T39(cardToDump, target);
+            var traversal = new MoveAnimation(cardToDump, target);
             traversal.PlaySound = true;
             // The base dump runs only after the card has reached the dump pile.
             traversal.PerformAfter = () => this.CompleteDump(dumpDeck, cardToDump);
@@ -574,11 +574,11 @@ namespace N0
     {
         private T8 currentScreen;
 
-        private T33 menuScreen;
+        private MainMenuScreen menuScreen;
 
-        private T9 gameScreen;
+        private TongIts.TongItsGame gameScreen;
 
-        private T36 creditsScreen;
+        private CreditsScreen creditsScreen;
 
         private T28 media = new T28();
 
@@ -589,18 +589,18 @@ namespace N0
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             // Volume is cut to a third of its starting value.
             media.Volume /= 3f;
-            T37.M173(typeof(T28), media);
+            ServiceLocator.Register(typeof(T28), media);
             
-            menuScreen = new T33(this);
+            menuScreen = new MainMenuScreen(this);
             menuScreen.Play += new System.EventHandler(this.OnMenuPlay);
             menuScreen.Exit += new System.EventHandler(this.OnMenuExit);
             menuScreen.Credits += new System.EventHandler(this.OnMenuCredits);
 
-            gameScreen = new T9(this);
+            gameScreen = new TongIts.TongItsGame(this);
             gameScreen.Help += new System.EventHandler(this.OnGameHelp);
             gameScreen.ExitGame += new System.EventHandler(this.OnGameExit);
 
-            creditsScreen = new T36(this);
+            creditsScreen = new CreditsScreen(this);
             creditsScreen.Exit += new System.EventHandler(this.OnCreditsExit);
             media.M150();
 
@@ -609,7 +609,7 @@ namespace N0
 
         private void OnGameHelp(object sender, System.EventArgs e)
         {
-            menuScreen.M169();
+            menuScreen.ShowRules();
         }
 
         private void OnMenuCredits(object sender, System.EventArgs e)
@@ -641,7 +641,7 @@ namespace N0
         private void OnGameExit(object sender, System.EventArgs e)
         {
             // Order on exit: M59 on the game screen, save the profile, M150, then the menu.
-            this.gameScreen.M59();
+            this.gameScreen.TerminateGame();
             this.M101();
             this.media.M150();
             this.ShowScreen(this.menuScreen);
@@ -665,13 +665,13 @@ namespace N0
                 return;
             }
             // Money is loaded into the players before the game screen is shown and M50 runs.
-            var profile = T42.M194(profileName);
+            var profile = Profile.Load(profileName);
             this.gameScreen.HumanPlayer.Money = profile.LastHumanMoney;
             this.gameScreen.Jayjay.Money = profile.LastJayjayMoney;
             this.gameScreen.Joyjoy.Money = profile.LastJoyjoyMoney;
             this.gameScreen.Profile = profile;
             ShowScreen(this.gameScreen);
-            this.gameScreen.M50();
+            this.gameScreen.StartDealing();
         }
 
         private void OnMenuExit(object sender, System.EventArgs e)
@@ -693,7 +693,7 @@ namespace N0
             if (this.gameScreen.Profile != null)
             {
                 var profile = this.gameScreen.Profile;
-                if (profile.CurrentRound != null && profile.CurrentRound.EndType == T21.Nobody)
+                if (profile.CurrentRound != null && profile.CurrentRound.EndType == T0.None)
                 {
                     int playerIndex = 0;
                     
@@ -703,12 +703,12 @@ namespace N0
                     }
                     if (profile.LastHitter == -1)
                     {
-                        profile.M190(this.gameScreen.players[playerIndex]);
+                        profile.TakeFromPot(this.gameScreen.players[playerIndex]);
                     }
                     playerIndex = (playerIndex + 1) % 3;
-                    profile.M190(this.gameScreen.players[playerIndex]);
+                    profile.TakeFromPot(this.gameScreen.players[playerIndex]);
                     playerIndex = (playerIndex + 1) % 3;
-                    profile.M190(this.gameScreen.players[playerIndex]);
+                    profile.TakeFromPot(this.gameScreen.players[playerIndex]);
                     profile.Rounds.RemoveAt(profile.Rounds.Count - 1);
                 }
                 // Money is copied after the M190 calls, so the saved values reflect any change
@@ -716,7 +716,7 @@ namespace N0
                 profile.LastHumanMoney = this.gameScreen.HumanPlayer.Money;
                 profile.LastJayjayMoney = this.gameScreen.Jayjay.Money;
                 profile.LastJoyjoyMoney = this.gameScreen.Joyjoy.Money;
-                T42.M192(profile);
+                Profile.Save(profile);
             }
         }
 

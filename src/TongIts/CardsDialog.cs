@@ -5,14 +5,14 @@ using System.Drawing;
 namespace TongIts {
   public class CardsDialog : Form {
   private System.ComponentModel.IContainer components;
-  private CardsControl cardsControl;
-  private GreenButton greenButton1;
+  private N0.CardsViewer cardsControl;
+  private N0.GameButton greenButton1;
   public CardsDialog() {
    InitializeComponent();
    }
   private void InitializeComponent() {
-   cardsControl=new TongIts.CardsControl();
-   greenButton1=new TongIts.GreenButton();
+   cardsControl=new N0.CardsViewer();
+   greenButton1=new N0.GameButton();
    this.SuspendLayout();
    // 
    // cardsControl
@@ -58,7 +58,7 @@ namespace TongIts {
   /// <summary>
   /// Cards must load before ShowDialog, which blocks the caller until Close is clicked.
   /// </summary>
-  public void ShowCards(CardCollection collection) {this.cardsControl.Reset(collection);this.ShowDialog();}
+  public void ShowDeck(N0.T6 collection) {this.cardsControl.ShowCards(collection);this.ShowDialog();}
   /// <summary>
   /// Closing a modal form hides it without disposing, so ShowCards can reuse it.
   /// </summary>

@@ -5,6 +5,26 @@ namespace TongIts
     using System.Drawing;
     using System.Linq;
     using System.Windows.Forms;
+    using N0;
+    using Animator = N0.T15;
+    using Canvass = N0.T13;
+    using Card = N0.T31;
+    using CardAnimation = N0.MoveAnimation;
+    using CardCollection = N0.T6;
+    using ComputerPlayer = N0.T11;
+    using Deck = N0.T7;
+    using EasingType = N0.T29;
+    using ENDTYPE = N0.T0;
+    using ExposedMelds = N0.T27;
+    using GameBase = N0.T8;
+    using GameProfile = N0.Profile;
+    using ICanvass = N0.T1;
+    using Meld = N0.T20;
+    using MessagePanel = N0.T19;
+    using Player = N0.T10;
+    using Properties = N0.N1;
+    using Sounds = N0.T28;
+    using Theme = N0.AppFonts;
     
     public class TongItsGame : GameBase  
     {
@@ -131,7 +151,7 @@ namespace TongIts
         private void CreateGame()
         {
             // sound
-            media = (Sounds)ServiceLocator.Resolve(typeof(Sounds));
+            media = (Sounds)ServiceLocator.GetService(typeof(Sounds));
             // Registered so other classes can resolve the canvass and animator. Sounds must
             // already be registered, and Dispose clears the locator.
             ServiceLocator.Register(typeof(ICanvass), canvass);
@@ -170,7 +190,7 @@ namespace TongIts
             stackDeck = new Deck();
             stackDeck.Location = new Point(405, 265);
             stackDeck.Text = "STACK";
-            stackDeck.CreateCards();
+            stackDeck.M27();
             // Each card gets this drop handler once, at creation. The same card objects return to
             // the stack every round.
             for (int a = 0; a < stackDeck.Count; a++)
@@ -340,7 +360,7 @@ namespace TongIts
         /// </summary>
         private void MuteClicked(object sender, EventArgs e)
         {
-            media.ToggleMute();
+            media.M149();
             // The icon follows the volume after toggling, so any zero volume shows as muted.
             if (media.Volume == 0.0f)
                 volumeLabel.Image = Properties.Resources.SpeakerMute;
@@ -404,7 +424,7 @@ namespace TongIts
         {
             HumanPlayer.Hand.ArrangeCards();
             HumanPlayer.Hand.Sort();
-            media.PlaySortCards();
+            media.M161();
         }
         private void TongItsClick(object sender, EventArgs e)
         {
@@ -517,7 +537,7 @@ namespace TongIts
             media.StopShuffle();
 
             // shuffle sound
-            media.PlayShuffle();
+            media.M151();
 
             // friendly message
             msgBox.ShowMessage("DEALING CARDS. Please wait...");
@@ -544,7 +564,7 @@ namespace TongIts
                 CheckPlayerOnTurn();
                 
                 // create new round
-                Profile.CreateRound();
+                Profile.StartNewRound();
 
                 // disable the start button
                 startRoundButton.Enabled = false;
@@ -579,7 +599,7 @@ namespace TongIts
             });
 
             // deal all cards
-            stackDeck.Shuffle();
+            stackDeck.M28();
             // 37 cards are dealt round-robin from the starting player. Since 37 = 3 × 12 + 1, the
             // starter gets 13 and the other two 12 each. counter holds each player's next slot.
             int[] counter = new int[3];
@@ -595,7 +615,7 @@ namespace TongIts
             for (int a = 0; a < 37; a++)
             {
                 // The last argument is true only for the human's hand.
-                stackDeck.DealTo(players[index].Hand, counter[index], (index == 0));
+                stackDeck.M29(players[index].Hand, counter[index], (index == 0));
                 counter[index]++;
                 index = (index + 1) % 3;
             }
@@ -1035,7 +1055,7 @@ namespace TongIts
 
             // the hitter formula
             if (IsHits)
-                Profile.UpdateRound_Hits(won); 
+                Profile.CollectPot(won); 
             else
                 Profile.LastHitter = hitter;
 
@@ -1073,13 +1093,13 @@ namespace TongIts
 
             // play sound
             if (won == HumanPlayer) 
-                media.PlayCheer();
+                media.M153();
             else
-                media.PlayBooh();
+                media.M155();
         }
         public void TerminateGame()
         {
-            animator.StopAnimation();
+            animator.M107();
             aiTimer.Stop();
             media.StopShuffle();
         }
@@ -1123,7 +1143,7 @@ namespace TongIts
                     AnimateCardCollection(meld[0]);
             }
 
-            players[index].Hand.ClearTongIts(true);
+            players[index].Hand.M131(true);
         }
         private void AnimateCardCollection(Card card)
         {
@@ -1136,11 +1156,11 @@ namespace TongIts
             if (draggedCard == null)
             {
                 // The piles can be picked up only while the round is running.
-                if (Profile.CurrentRound.EndType == ENDTYPE.None && stackDeck.HasCards && stackDeck.TopCard.HitTest(location))
+                if (Profile.CurrentRound.EndType == ENDTYPE.None && stackDeck.HasCards && stackDeck.TopCard.Contains(location))
                 {
                     draggedCard = stackDeck.TopCard;
                 }
-                else if (Profile.CurrentRound.EndType == ENDTYPE.None && dumpDeck.HasCards && dumpDeck.TopCard.HitTest(location))
+                else if (Profile.CurrentRound.EndType == ENDTYPE.None && dumpDeck.HasCards && dumpDeck.TopCard.Contains(location))
                 {
                     draggedCard = dumpDeck.TopCard;
                 }
@@ -1153,7 +1173,7 @@ namespace TongIts
                         var meld = HumanPlayer.Hand[a];
                         for (int b = meld.Count - 1; b > -1; b--)
                         {
-                            if (meld[b].HitTest(location))
+                            if (meld[b].Contains(location))
                             {
                                 draggedCard = meld[b];
                                 break;
@@ -1166,7 +1186,7 @@ namespace TongIts
                 }
 
                 if (draggedCard != null)
-                    media.PlayCards();
+                    media.M152();
             }
 
             if (draggedCard != null)
@@ -1179,7 +1199,7 @@ namespace TongIts
                 for (int a = HumanPlayer.Hand.Count - 1; a > -1; a--)
                 {
                     var meld = HumanPlayer.Hand[a];
-                    if (meld.Count != 0 && meld.HitTest(location))
+                    if (meld.Count != 0 && meld.Contains(location))
                     {
                         draggedCollection = meld;
                         // draggedCard is set as well, so DropCards ends the drag and plays the
@@ -1190,7 +1210,7 @@ namespace TongIts
                 }
 
                 if (draggedCollection != null)
-                    media.PlayCards();
+                    media.M152();
             }
 
             if (draggedCollection != null)
@@ -1201,7 +1221,7 @@ namespace TongIts
             if (draggedCard != null)
             {
                 draggedCard.EndDrag();
-                media.PlayCard();
+                media.M154();
             }
 
             draggedCard = null;
@@ -1384,7 +1404,7 @@ namespace TongIts
                 return false;
             }
 
-            if (Meld.IsValidMeld(sender.Container))
+            if (Meld.M125(sender.Container))
             {
                 if (HumanPlayer.HasChowed || HumanPlayer.HasGotNewCard || HumanPlayer.AttemptChow /*check real quick if human is chowing*/)
                 {
@@ -1396,13 +1416,13 @@ namespace TongIts
                     // The meld is added now but receives its cards only when the animations
                     // finish. The callback is set before the animations are queued.
                     Meld meld = new Meld(HumanPlayer);
-                    HumanPlayer.ExposedMelds.AddMeld(meld);
+                    HumanPlayer.ExposedMelds.M135(meld);
 
                     animator.BatchAnimationCompleted = new Action(() =>
                     {
-                        meld.TakeCards(sender.Container);
-                        meld.SortCards();
-                        meld.LayoutCards();
+                        meld.M11(sender.Container);
+                        meld.M19();
+                        meld.M24();
 
                         // A meld formed while chowing completes the chow; otherwise it counts as a
                         // revealed meld.
@@ -1417,14 +1437,14 @@ namespace TongIts
                         // because animation will only redraw the moving card
                         canvass.Invalidate();
 
-                        media.PlayRevealMeld();
+                        media.M157();
                     });
 
                     for (int a = 0; a < sender.Container.Count; a++)
                     {
                         CardAnimation ca = new CardAnimation(sender.Container[a], meld.CalculateCardLocation(a));
                         ca.Type = EasingType.EaseOutExpo;
-                        animator.AddAnimation(ca);
+                        animator.M108(ca);
                     }
 
                     return true;
@@ -1442,7 +1462,7 @@ namespace TongIts
             if (sender.Container.TopCard != sender)
                 return true;
 
-            HumanPlayer.Hand.UnhideCard(sender.Container);
+            HumanPlayer.Hand.M142(sender.Container);
             canvass.Invalidate();
 
             return true;
@@ -1473,14 +1493,14 @@ namespace TongIts
                 if (exposedMelds[a].IntersectsWith(boundsToCheck))
                 {
                     Meld meld = (Meld)exposedMelds[a];
-                    if (meld.ExpandMeld(sender))
+                    if (meld.M122(sender))
                     {
-                        meld.LayoutCards();
-                        exposedMelds.Shrink();
+                        meld.M24();
+                        exposedMelds.M148();
                         
                         canvass.Invalidate();
 
-                        media.PlayExposedMeld();
+                        media.M158();
 
                         return true;
                     }
