@@ -25,6 +25,17 @@ namespace TongIts.Tests
         static Ui()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
+            Application.ThreadException += (s, e) => failure = e.Exception;
+        }
+
+        private static Exception failure;
+
+        /// <summary>
+        /// A folder of its own for the profiles, so that no other test's profile is seen.
+        /// </summary>
+        public static void FreshProfiles()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(ConfigHome, Guid.NewGuid().ToString("N")));
         }
 
         public static T17 Window()
@@ -86,6 +97,12 @@ namespace TongIts.Tests
                 Application.DoEvents();
                 Thread.Sleep(5);
             }
+            if (failure != null)
+            {
+                var e = failure;
+                failure = null;
+                throw new InvalidOperationException("the program threw", e);
+            }
         }
 
         public static void WaitUntil(Func<bool> condition, int seconds = 20)
@@ -139,16 +156,79 @@ namespace TongIts.Tests
         }
 
         /// <summary>
-        /// A mouse drag on the canvass: press, a small first move that starts the drag, the move
-        /// to the target, release.
+        /// A mouse drag on the canvass: press, two small moves that start the drag of a card and of
+        /// its group, the move to the target, release. A card ends 4 pixels up and left of the target.
         /// </summary>
         public static void Drag(T13 canvass, Point from, Point to, MouseButtons button = MouseButtons.Left)
         {
-            Cursor.Position = canvass.PointToScreen(new Point(400, 300));
+            // The drop is taken only while the pointer is over the canvass, where the screen shows it.
+            var shown = Rectangle.Intersect(canvass.RectangleToScreen(canvass.ClientRectangle), Screen.PrimaryScreen.Bounds);
+            Cursor.Position = new Point(shown.X + shown.Width / 2, shown.Y + shown.Height / 2);
             Call(canvass, "OnMouseDown", new MouseEventArgs(button, 1, from.X, from.Y, 0));
             Call(canvass, "OnMouseMove", new MouseEventArgs(button, 0, from.X + 1, from.Y + 1, 0));
+            Call(canvass, "OnMouseMove", new MouseEventArgs(button, 0, from.X + 2, from.Y + 2, 0));
             Call(canvass, "OnMouseMove", new MouseEventArgs(button, 0, to.X, to.Y, 0));
             Call(canvass, "OnMouseUp", new MouseEventArgs(button, 1, to.X, to.Y, 0));
+            Pump();
+        }
+
+        public static T7 Stack(TongItsGame game)
+        {
+            return Get<T7>(game, "stackDeck");
+        }
+
+        public static T7 Dump(TongItsGame game)
+        {
+            return Get<T7>(game, "dumpDeck");
+        }
+
+        public static string Warning(TongItsGame game)
+        {
+            return Get<string>(Get<T19>(game, "msgBox"), "warningMessage");
+        }
+
+        /// <summary>
+        /// Finds a card wherever it lies: the piles, the hands or the exposed melds.
+        /// </summary>
+        public static T31 Card(TongItsGame game, T23 rank, T26 suit)
+        {
+            return Stack(game).M17(rank, suit) ?? Dump(game).M17(rank, suit)
+                ?? game.players.Select(p => p.Hand.M144(rank, suit) ?? p.ExposedMelds.M144(rank, suit)).FirstOrDefault(c => c != null);
+        }
+
+        /// <summary>
+        /// Moves the cards into a new group of the player's hand at the given place.
+        /// </summary>
+        public static T6 Group(TongItsGame game, T10 player, Point at, params T31[] cards)
+        {
+            foreach (var card in cards)
+            {
+                card.IsFaceDown = player != game.HumanPlayer;
+                card.Location = at;
+                player.Hand.InsertCard(card);
+            }
+            return cards[0].Container;
+        }
+
+        /// <summary>
+        /// Gives the player an exposed meld of the cards.
+        /// </summary>
+        public static T20 Meld(T10 player, params T31[] cards)
+        {
+            var meld = new T20(player);
+            player.ExposedMelds.M135(meld);
+            foreach (var card in cards)
+            {
+                card.IsFaceDown = false;
+                meld.Add(card);
+            }
+            return meld;
+        }
+
+        public static void End(T17 form, TongItsGame game)
+        {
+            game.TerminateGame();
+            form.Close();
             Pump();
         }
 
