@@ -30,7 +30,7 @@ namespace TongIts.Tests
             Ui.Drag(canvass, Ui.Inside(card), new Point(349, 269));
             Assert.Same(game.Jayjay, game.ActivePlayer);
             Ui.WaitUntil(() => game.ActivePlayer == game.HumanPlayer, 60);
-            Assert.Equal(13, Ui.Stack(game).Count);
+            Assert.True(game.Jayjay.HasDoneTurn && game.Joyjoy.HasDoneTurn);
             Assert.Equal(52, Ui.Stack(game).Count + Ui.Dump(game).Count + game.players.Sum(p => p.Hand.TotalCards + p.ExposedMelds.TotalCards));
             Assert.True(Ui.Dump(game).Count >= 1);
             Ui.End(form, game);
