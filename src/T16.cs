@@ -24,7 +24,7 @@ namespace N0
             // 
             // rulesLabel
             // 
-            rulesLabel.Bounds = new Rectangle(10, 10, 480, 380);
+            rulesLabel.Bounds = new Rectangle(10, 10, 480, 300);
             rulesLabel.Font = AppFonts.NormalFont;
             rulesLabel.ForeColor = AppFonts.FontColor;
             rulesLabel.Text =
@@ -47,14 +47,14 @@ namespace N0
             // 
             // closeButton
             // 
-            closeButton.Bounds = new Rectangle(212, 396, 75, 23);
+            closeButton.Bounds = new Rectangle(212, 316, 75, 23);
             closeButton.Text = "CLOSE";
             closeButton.Click += new System.EventHandler(OnCloseClicked);
             // 
             // T16
             // 
             BackColor = Color.FromArgb(0, 64, 0);
-            ClientSize = new Size(500, 430);
+            ClientSize = new Size(500, 350);
             ControlBox = false;
             Controls.Add(closeButton);
             Controls.Add(rulesLabel);
@@ -62,7 +62,6 @@ namespace N0
             ShowIcon = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            Text = "RULES";
             ResumeLayout(false);
         }
 

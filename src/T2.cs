@@ -36,6 +36,7 @@ namespace N0
             // profileList
             // 
             profileList.Bounds = new Rectangle(10, 10, 260, 150);
+            profileList.ForeColor = AppFonts.FontColor;
             profileList.SelectedIndexChanged += new System.EventHandler(OnProfileSelected);
             // 
             // nameTextBox
@@ -74,7 +75,6 @@ namespace N0
             ShowIcon = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            Text = "PROFILE";
             ResumeLayout(false);
         }
 

@@ -28,13 +28,13 @@ namespace TongIts
             // 
             // statsListView
             // 
-            statsListView.Bounds = new Rectangle(5, 5, 610, 90);
+            statsListView.Bounds = new Rectangle(5, 5, 690, 90);
             statsListView.View = View.Details;
             statsListView.BackColor = Color.FromArgb(0, 64, 0);
             statsListView.ForeColor = AppFonts.FontColor;
             statsListView.Font = AppFonts.NormalFont;
             foreach (string column in new[] { "PLAYER", "WINS", "LOSSES", "BURNS", "DRAW WINS", "TONG-ITS WINS", "STACK WINS", "MONEY" })
-                statsListView.Columns.Add(column, 75);
+                statsListView.Columns.Add(column, 85);
             // 
             // roundsLabel
             // 
@@ -44,14 +44,14 @@ namespace TongIts
             // 
             // closeButton
             // 
-            closeButton.Bounds = new Rectangle(272, 100, 75, 23);
+            closeButton.Bounds = new Rectangle(312, 100, 75, 23);
             closeButton.Text = "CLOSE";
             closeButton.Click += new EventHandler(OnCloseClicked);
             // 
             // StatisticsDialog
             // 
             BackColor = Color.FromArgb(0, 64, 0);
-            ClientSize = new Size(620, 130);
+            ClientSize = new Size(700, 130);
             ControlBox = false;
             Controls.Add(statsListView);
             Controls.Add(roundsLabel);
@@ -60,7 +60,6 @@ namespace TongIts
             ShowIcon = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            Text = "STATISTICS";
             ResumeLayout(false);
         }
 
