@@ -20,6 +20,13 @@ namespace TongIts.Tests
             return Ui.Meld(player, Ui.Card(game, rank, T26.Clubs), Ui.Card(game, rank, T26.Diamonds), Ui.Card(game, rank, T26.Hearts));
         }
 
+        private static void WinByTongIts(TongItsGame game, T13 canvass)
+        {
+            GiveMeld(game, game.HumanPlayer, T23.Ace);
+            Ui.EmptyHand(game, game.HumanPlayer);
+            Ui.Click(canvass, "TONG-ITS!");
+        }
+
         [Fact]
         public void TheComputerPlayersTakeTheirTurnsAndPassItBack()
         {
@@ -68,7 +75,7 @@ namespace TongIts.Tests
             var game = Ui.Play(canvass, "answer" + challenge);
             GiveMeld(game, game.Jayjay, T23.Two);
             GiveMeld(game, game.HumanPlayer, T23.Three);
-            typeof(TongItsGame).GetField("activePlayerIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(game, TongItsGame.JAYJAY);
+            Ui.SetActive(game, TongItsGame.JAYJAY);
             int human = game.HumanPlayer.ComputeHandValue(), jayjay = game.Jayjay.ComputeHandValue();
             game.Jayjay.Draw();
             Assert.NotNull(Ui.Button(canvass, "FOLD!"));
@@ -93,10 +100,7 @@ namespace TongIts.Tests
             Assert.Equal("YOU ARE NOT YET TONG-ITS!", Ui.Warning(game));
             Assert.Equal(T0.None, game.Profile.CurrentRound.EndType);
 
-            GiveMeld(game, game.HumanPlayer, T23.Ace);
-            foreach (var card in game.HumanPlayer.Hand.MainCollection.M15())
-                Ui.Stack(game).Add(card);
-            Ui.Click(canvass, "TONG-ITS!");
+            WinByTongIts(game, canvass);
             Assert.Equal(T0.TongIts, game.Profile.CurrentRound.EndType);
             // 15 from each other player, and 5 more each for being burned.
             Assert.Equal(1035f, game.HumanPlayer.Money);
@@ -111,9 +115,8 @@ namespace TongIts.Tests
             var canvass = Ui.Canvass(form);
             var game = Ui.Play(canvass, "cputongits");
             GiveMeld(game, game.Joyjoy, T23.Eight);
-            foreach (var card in game.Joyjoy.Hand.MainCollection.M15())
-                Ui.Stack(game).Add(card);
-            typeof(TongItsGame).GetField("activePlayerIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(game, TongItsGame.JOYJOY);
+            Ui.EmptyHand(game, game.Joyjoy);
+            Ui.SetActive(game, TongItsGame.JOYJOY);
             game.Joyjoy.TakeCard();
             game.Joyjoy.PerformDecision(Ui.Dump(game), Ui.Stack(game), game.HumanPlayer, game.Jayjay);
             Assert.Equal(T0.TongIts, game.Profile.CurrentRound.EndType);
@@ -148,10 +151,7 @@ namespace TongIts.Tests
             var form = Ui.Window();
             var canvass = Ui.Canvass(form);
             var game = Ui.Play(canvass, "winner");
-            GiveMeld(game, game.HumanPlayer, T23.Ace);
-            foreach (var card in game.HumanPlayer.Hand.MainCollection.M15())
-                Ui.Stack(game).Add(card);
-            Ui.Click(canvass, "TONG-ITS!");
+            WinByTongIts(game, canvass);
             Ui.Click(canvass, "EXIT!");
             Assert.NotNull(Ui.Button(canvass, "PLAY!!!"));
             var saved = Profile.Load("winner");

@@ -95,8 +95,7 @@ namespace TongIts.Tests
             for (int p = 0; p < 3; p++)
             {
                 var player = game.players[p];
-                foreach (var card in player.Hand.MainCollection.M15())
-                    Ui.Stack(game).Add(card);
+                Ui.EmptyHand(game, player);
                 player.Hand.MainCollection.Add(Ui.Card(game, (T23)values[p], suits[p]));
             }
             var round = game.Profile.CurrentRound;
@@ -162,13 +161,12 @@ namespace TongIts.Tests
             var form = Ui.Window();
             var game = Ui.Play(Ui.Canvass(form), "cpudump");
             var joyjoy = game.Joyjoy;
-            foreach (var card in joyjoy.Hand.MainCollection.M15())
-                Ui.Stack(game).Add(card);
+            Ui.EmptyHand(game, joyjoy);
             var pair = new[] { Ui.Card(game, T23.Nine, T26.Spades), Ui.Card(game, T23.Ten, T26.Spades) };
             var loose = Ui.Card(game, T23.Two, T26.Diamonds);
             foreach (var card in pair.Concat(new[] { loose }))
                 joyjoy.Hand.MainCollection.Add(card);
-            typeof(TongItsGame).GetField("activePlayerIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(game, TongItsGame.JOYJOY);
+            Ui.SetActive(game, TongItsGame.JOYJOY);
             joyjoy.TakeCard();
             joyjoy.HasGotNewCard = true;
             joyjoy.PerformDecision(Ui.Dump(game), Ui.Stack(game), game.HumanPlayer, game.Jayjay);

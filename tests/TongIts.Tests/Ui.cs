@@ -225,6 +225,20 @@ namespace TongIts.Tests
             return meld;
         }
 
+        /// <summary>
+        /// Puts every card of the player's hand back on the stack.
+        /// </summary>
+        public static void EmptyHand(TongItsGame game, T10 player)
+        {
+            foreach (var card in player.Hand.MainCollection.M15())
+                Stack(game).Add(card);
+        }
+
+        public static void SetActive(TongItsGame game, int playerIndex)
+        {
+            typeof(TongItsGame).GetField("activePlayerIndex", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(game, playerIndex);
+        }
+
         public static void End(T17 form, TongItsGame game)
         {
             game.TerminateGame();
