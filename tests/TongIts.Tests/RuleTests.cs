@@ -116,7 +116,9 @@ namespace TongIts.Tests
             human.TakeCard();
             Assert.True(human.CanDraw);
 
-            meld.M122(Ui.Card(game, T23.Five, T26.Spades));
+            var five = Ui.Card(game, T23.Five, T26.Spades);
+            Ui.Stack(game).Add(five);
+            meld.M122(five);
             Assert.False(human.CanDraw);
             human.HasGotNewCard = true;
             human.PerformDump(Ui.Dump(game), human.Hand.MainCollection.TopCard);

@@ -10,6 +10,7 @@ namespace TongIts.Tests
         [Fact]
         public void MainOpensTheMenuWindow()
         {
+            Ui.FreshProfiles();
             ServiceLocator.Clear();
             string title = null;
             Size size = Size.Empty;
