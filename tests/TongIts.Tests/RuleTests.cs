@@ -144,6 +144,7 @@ namespace TongIts.Tests
             var form = Ui.Window();
             var game = Ui.Play(Ui.Canvass(form), "cpuchow");
             var jayjay = game.Jayjay;
+            Ui.Stack(game).Add(Ui.Card(game, T23.Eight, T26.Spades));
             Ui.Group(game, jayjay, new Point(600, 10), Ui.Card(game, T23.Eight, T26.Clubs), Ui.Card(game, T23.Eight, T26.Diamonds));
             var eight = Ui.Card(game, T23.Eight, T26.Hearts);
             eight.IsFaceDown = false;
