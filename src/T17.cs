@@ -25,7 +25,17 @@ namespace N0
             FormBorderStyle = FormBorderStyle.FixedSingle;
             MaximizeBox = false;
             StartPosition = FormStartPosition.CenterScreen;
+            FormClosing += OnFormClosing;
             ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Leaving the window leaves the game as EXIT! does: an open round is given back and the
+        /// profile is saved.
+        /// </summary>
+        private void OnFormClosing(object sender, FormClosingEventArgs e)
+        {
+            canvass.M101();
         }
     }
 }

@@ -60,7 +60,7 @@ namespace TongIts {
   /// </summary>
   public void ShowDeck(N0.T6 collection) {this.cardsControl.ShowCards(collection);this.ShowDialog();}
   /// <summary>
-  /// Closing a modal form hides it without disposing, so ShowCards can reuse it.
+  /// Closing a modal form hides it without disposing, so ShowDeck can reuse it.
   /// </summary>
   private void OnCloseClicked(object sender,System.EventArgs e) {this.Close();}
   protected override void Dispose(bool disposing) {if (disposing && (this.components!=null)) {this.components.Dispose();} base.Dispose(disposing);}

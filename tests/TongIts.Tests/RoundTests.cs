@@ -161,19 +161,22 @@ namespace TongIts.Tests
         }
 
         [Fact]
-        public void LeavingAnOpenRoundGivesBackThePotAndDropsTheRound()
+        public void ClosingTheWindowInAnOpenRoundKeepsOnlyTheFinishedRound()
         {
             var form = Ui.Window();
             var canvass = Ui.Canvass(form);
             var game = Ui.Play(canvass, "refund");
-            game.TerminateGame();
-            canvass.M101();
-            var saved = Profile.Load("refund");
-            Assert.Empty(saved.Rounds);
-            Assert.Equal(0f, saved.PotMoney);
-            Assert.Equal(1000f, saved.LastHumanMoney);
-            Assert.Equal(1000f, saved.LastJoyjoyMoney);
+            WinByTongIts(game, canvass);
+            float human = game.HumanPlayer.Money, joyjoy = game.Joyjoy.Money, pot = game.Profile.PotMoney;
+            Ui.Click(canvass, "START!");
+            Ui.WaitIdle(game);
             form.Close();
+            game.TerminateGame();
+            var saved = Profile.Load("refund");
+            Assert.Single(saved.Rounds);
+            Assert.Equal(pot, saved.PotMoney);
+            Assert.Equal(human, saved.LastHumanMoney);
+            Assert.Equal(joyjoy, saved.LastJoyjoyMoney);
         }
     }
 }
