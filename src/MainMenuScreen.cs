@@ -163,6 +163,8 @@ namespace N0
             helpButton.Dispose();
             creditsButton.Dispose();
             donatePicBox.Dispose();
+            likePicBox.Dispose();
+            blogLabel.Dispose();
             exitButton.Dispose();
 
             rulesDialog.Dispose();

@@ -35,11 +35,12 @@ namespace N0 {
 			}
 			if (this.animations.Count == 0) {
 				this.timer.Stop();
-				// The callback fires once, when the list empties, and is then cleared so a later
-				// batch does not fire it again.
+				// The callback fires once, when the list empties. It is cleared before it runs, so a
+				// later batch does not fire it again and a callback it sets for the next batch stays.
 				if (this.BatchAnimationCompleted != null) {
-					this.BatchAnimationCompleted();
+					Action completed = this.BatchAnimationCompleted;
 					this.BatchAnimationCompleted = null;
+					completed();
 				}
 			}
 			this.canvass.Invalidate(false);

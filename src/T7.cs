@@ -48,7 +48,7 @@ namespace N0
 
             rectangle = Bounds;
             rectangle.Offset(0, -15);
-            TextRenderer.DrawText(graphics, Count + " card" + (Count > 1 ? "s" : string.Empty), AppFonts.NormalFont, rectangle, AppFonts.FontColor, TextFormatFlags.HorizontalCenter);
+            TextRenderer.DrawText(graphics, Count + " card" + (Count != 1 ? "s" : string.Empty), AppFonts.NormalFont, rectangle, AppFonts.FontColor, TextFormatFlags.HorizontalCenter);
 
             base.Draw(e);
         }

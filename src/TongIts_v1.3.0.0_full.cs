@@ -350,6 +350,11 @@ namespace N0
             }
 
             var list = this.GetUnmeldedCards();
+            // A hand of melds alone still has to dump one card: every card is then a candidate.
+            if (list.Count == 0)
+            {
+                list = this.Hand.MainCollection.M15();
+            }
             T6.M25(list);
 
             // With fewer than 3 cards left in the stack, the discard skips pair scoring.

@@ -177,5 +177,31 @@ namespace TongIts.Tests
             Assert.Same(loose, Ui.Dump(game).TopCard);
             Ui.End(form, game);
         }
+
+        [Fact]
+        public void AComputerPlayerWithOnlyAMeldLeftInHandStillDumps()
+        {
+            var form = Ui.Window();
+            var game = Ui.Play(Ui.Canvass(form), "cpumelded");
+            var joyjoy = game.Joyjoy;
+            // A meld was revealed this turn; the stack holds 3 cards, then fewer.
+            foreach (var stackLeft in new[] { 3, 2 })
+            {
+                Ui.EmptyHand(game, joyjoy);
+                var set = new[] { T26.Clubs, T26.Diamonds, T26.Hearts }.Select(s => Ui.Card(game, T23.King, s)).ToArray();
+                foreach (var card in set)
+                    joyjoy.Hand.MainCollection.Add(card);
+                while (Ui.Stack(game).Count > stackLeft)
+                    game.HumanPlayer.Hand.MainCollection.Add(Ui.Stack(game).TopCard);
+                Ui.SetActive(game, TongItsGame.JOYJOY);
+                joyjoy.TakeCard();
+                joyjoy.HasGotNewCard = joyjoy.HasRevealedMeld = true;
+                joyjoy.PerformDecision(Ui.Dump(game), Ui.Stack(game), game.HumanPlayer, game.Jayjay);
+                Ui.WaitIdle(game);
+                Assert.Contains(Ui.Dump(game).TopCard, set);
+                Assert.Equal(2, joyjoy.Hand.TotalCards);
+            }
+            Ui.End(form, game);
+        }
     }
 }
